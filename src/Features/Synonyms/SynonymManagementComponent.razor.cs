@@ -149,8 +149,8 @@ public class SynonymManagementComponent : SynonymManagementComponentBase
         __builder.AddAttribute(62, "id", "newSynonym");
         // Pressing Enter in the text box calls CreateSynonym, the same method as the Add button.
         // Other keys are ignored by this handler. The typed text reaches NewSynonym.Synonym
-        // through the onchange binder below, which fires when the field's value is committed
-        // rather than on each keystroke.
+        // through the oninput binder below on each keystroke, so it is there before Enter's
+        // keypress runs CreateSynonym.
         __builder.AddAttribute(63, "onkeypress", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.KeyboardEventArgs>(this, async (Microsoft.AspNetCore.Components.Web.KeyboardEventArgs e) => {
                 if (e.Key == "Enter")
                 {
@@ -162,7 +162,7 @@ public class SynonymManagementComponent : SynonymManagementComponentBase
         // The browser stops input past 255 characters. The inline edit box uses the same limit.
         __builder.AddAttribute(66, "maxlength", "255");
         __builder.AddAttribute(67, "value", Microsoft.AspNetCore.Components.BindConverter.FormatValue(NewSynonym.Synonym, null));
-        __builder.AddAttribute(68, "onchange", Microsoft.AspNetCore.Components.EventCallback.Factory.CreateBinder(this, __value => NewSynonym.Synonym = __value, NewSynonym.Synonym));
+        __builder.AddAttribute(68, "oninput", Microsoft.AspNetCore.Components.EventCallback.Factory.CreateBinder(this, __value => NewSynonym.Synonym = __value, NewSynonym.Synonym));
         __builder.SetUpdatesAttributeName("value");
         __builder.CloseElement();
         __builder.CloseElement();
@@ -326,7 +326,7 @@ public class SynonymManagementComponent : SynonymManagementComponentBase
                     __builder.OpenElement(141, "input");
                     // In the edit box, Enter saves through UpdateSynonym and Escape calls
                     // CancelEdit. Other keys do nothing here.
-                    __builder.AddAttribute(142, "onkeypress", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.KeyboardEventArgs>(this, async (Microsoft.AspNetCore.Components.Web.KeyboardEventArgs e) =>
+                    __builder.AddAttribute(142, "onkeydown", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.KeyboardEventArgs>(this, async (Microsoft.AspNetCore.Components.Web.KeyboardEventArgs e) =>
                                     {
                                         if (e.Key == "Enter")
                                         {
@@ -340,7 +340,7 @@ public class SynonymManagementComponent : SynonymManagementComponentBase
                     __builder.AddAttribute(143, "class", "epi-textbox epi-textbox--small");
                     __builder.AddAttribute(144, "maxlength", "255");
                     __builder.AddAttribute(145, "value", Microsoft.AspNetCore.Components.BindConverter.FormatValue(EditingSynonym.Synonym, null));
-                    __builder.AddAttribute(146, "onchange", Microsoft.AspNetCore.Components.EventCallback.Factory.CreateBinder(this, __value => EditingSynonym.Synonym = __value, EditingSynonym.Synonym));
+                    __builder.AddAttribute(146, "oninput", Microsoft.AspNetCore.Components.EventCallback.Factory.CreateBinder(this, __value => EditingSynonym.Synonym = __value, EditingSynonym.Synonym));
                     __builder.SetUpdatesAttributeName("value");
                     __builder.CloseElement();
                 }
