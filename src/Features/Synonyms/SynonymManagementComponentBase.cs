@@ -60,16 +60,17 @@ public class SynonymManagementComponentBase : LanguageManagementComponentBase<Sy
             return;
         }
 
-        DataContext.Synonyms.Add(new Synonym
+        var synonym = new Synonym
         {
             SynonymItem = NewSynonym.Synonym.Trim(),
             Language = NewSynonym.Language,
             Slot = NewSynonym.Slot,
             CreatedBy = await GetUserNameAsync(),
             CreatedAt = DateTime.UtcNow
-        });
+        };
+        DataContext.Synonyms.Add(synonym);
         await DataContext.SaveChangesAsync();
-        SuccessMessage = $"Synonym '{NewSynonym.Synonym.Trim()}' was added.";
+        SuccessMessage = $"Synonym '{synonym.SynonymItem}' was added.";
         NewSynonym.Synonym = string.Empty;
         await LoadSynonyms();
     }
