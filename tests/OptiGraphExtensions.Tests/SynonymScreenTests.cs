@@ -1,7 +1,9 @@
 using Bunit;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Web;
+using Microsoft.EntityFrameworkCore;
 using Microsoft.Extensions.DependencyInjection;
+using OptiGraphExtensions.Entities;
 using OptiGraphExtensions.Features.Common.Services;
 using OptiGraphExtensions.Features.Synonyms;
 using Xunit;
@@ -27,6 +29,25 @@ public class SynonymScreenTests : ScreenTest
         Assert.False(Graph.Synonyms.ContainsKey("en/two"));
         using var database = ReadDatabase();
         Assert.Equal("tester", database.Synonyms.Single().CreatedBy);
+    }
+
+    [Fact]
+    public async Task PagerAndLanguageFilterChooseTheRowsShown()
+    {
+        using (var database = ReadDatabase())
+        {
+            database.Database.Migrate();
+            database.Synonyms.AddRange(Enumerable.Range(0, 12).Select(i => new Synonym { SynonymItem = $"s{i:00}", Language = i == 0 ? "sv" : "en" }));
+            database.SaveChanges();
+        }
+
+        var screen = RenderScreen<SynonymManagementComponent>();
+        Assert.Equal(10, screen.FindAll("tbody tr").Count);
+        await screen.FindAll("button").Single(b => b.TextContent.Trim() == "2").ClickAsync(new MouseEventArgs());
+        Assert.Equal(2, screen.FindAll("tbody tr").Count);
+        await screen.Find("#languageFilter").ChangeAsync(new ChangeEventArgs { Value = "sv" });
+        Assert.Equal("s00", screen.Find("tbody tr td").TextContent.Trim());
+        Assert.Single(screen.FindAll("tbody tr"));
     }
 
     [Fact]
