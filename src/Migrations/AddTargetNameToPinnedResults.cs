@@ -7,7 +7,6 @@
 using System;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.EntityFrameworkCore.Infrastructure;
-using Microsoft.EntityFrameworkCore.Metadata.Builders;
 using Microsoft.EntityFrameworkCore.Migrations;
 using OptiGraphExtensions.Entities;
 
@@ -47,7 +46,7 @@ namespace OptiGraphExtensions.Migrations
       // constraint names that would exceed it.
       modelBuilder.HasAnnotation("ProductVersion", "6.0.6").HasAnnotation("Relational:MaxIdentifierLength", 128);
       SqlServerModelBuilderExtensions.UseIdentityColumns(modelBuilder);
-      modelBuilder.Entity("OptiGraphExtensions.Entities.PinnedResult", (Action<EntityTypeBuilder>) (b =>
+      modelBuilder.Entity("OptiGraphExtensions.Entities.PinnedResult", b =>
       {
         // The Guid key is generated when an entity is added, so callers need not supply an Id.
         RelationalPropertyBuilderExtensions.HasColumnType<Guid>(b.Property<Guid>("Id").ValueGeneratedOnAdd(), "uniqueidentifier");
@@ -69,8 +68,8 @@ namespace OptiGraphExtensions.Migrations
         // results does not scan the whole table.
         b.HasIndex(new string[1]{ "CollectionId" });
         RelationalEntityTypeBuilderExtensions.ToTable(b, "tbl_OptiGraphExtensions_PinnedResults");
-      }));
-      modelBuilder.Entity("OptiGraphExtensions.Entities.PinnedResultsCollection", (Action<EntityTypeBuilder>) (b =>
+      });
+      modelBuilder.Entity("OptiGraphExtensions.Entities.PinnedResultsCollection", b =>
       {
         RelationalPropertyBuilderExtensions.HasColumnType<Guid>(b.Property<Guid>("Id").ValueGeneratedOnAdd(), "uniqueidentifier");
         RelationalPropertyBuilderExtensions.HasColumnType<DateTime?>(b.Property<DateTime?>("CreatedAt"), "datetime2");
@@ -80,8 +79,8 @@ namespace OptiGraphExtensions.Migrations
         RelationalPropertyBuilderExtensions.HasColumnType<string>(b.Property<string>("Title"), "nvarchar(max)");
         b.HasKey(new string[1]{ "Id" });
         RelationalEntityTypeBuilderExtensions.ToTable(b, "tbl_OptiGraphExtensions_PinnedResultsCollections");
-      }));
-      modelBuilder.Entity("OptiGraphExtensions.Entities.StopWord", (Action<EntityTypeBuilder>) (b =>
+      });
+      modelBuilder.Entity("OptiGraphExtensions.Entities.StopWord", b =>
       {
         RelationalPropertyBuilderExtensions.HasColumnType<Guid>(b.Property<Guid>("Id").ValueGeneratedOnAdd(), "uniqueidentifier");
         RelationalPropertyBuilderExtensions.HasColumnType<DateTime?>(b.Property<DateTime?>("CreatedAt"), "datetime2");
@@ -90,8 +89,8 @@ namespace OptiGraphExtensions.Migrations
         RelationalPropertyBuilderExtensions.HasColumnType<string>(b.Property<string>("Word"), "nvarchar(max)");
         b.HasKey(new string[1]{ "Id" });
         RelationalEntityTypeBuilderExtensions.ToTable(b, "tbl_OptiGraphExtensions_StopWords");
-      }));
-      modelBuilder.Entity("OptiGraphExtensions.Entities.Synonym", (Action<EntityTypeBuilder>) (b =>
+      });
+      modelBuilder.Entity("OptiGraphExtensions.Entities.Synonym", b =>
       {
         RelationalPropertyBuilderExtensions.HasColumnType<Guid>(b.Property<Guid>("Id").ValueGeneratedOnAdd(), "uniqueidentifier");
         RelationalPropertyBuilderExtensions.HasColumnType<DateTime?>(b.Property<DateTime?>("CreatedAt"), "datetime2");
@@ -101,10 +100,10 @@ namespace OptiGraphExtensions.Migrations
         RelationalPropertyBuilderExtensions.HasColumnType<string>(b.Property<string>("SynonymItem"), "nvarchar(max)");
         b.HasKey(new string[1]{ "Id" });
         RelationalEntityTypeBuilderExtensions.ToTable(b, "tbl_OptiGraphExtensions_Synonyms");
-      }));
+      });
       // Relationships are configured in a second block for the same entity, and EF merges both
       // blocks into one entity type.
-      modelBuilder.Entity("OptiGraphExtensions.Entities.PinnedResult", (Action<EntityTypeBuilder>) (b =>
+      modelBuilder.Entity("OptiGraphExtensions.Entities.PinnedResult", b =>
       {
         // Each pinned result must reference an existing collection. Deleting a collection deletes
         // its results too: removing a collection with three results removes four rows.
@@ -114,12 +113,12 @@ namespace OptiGraphExtensions.Migrations
           .OnDelete(DeleteBehavior.Cascade)
           .IsRequired();
         b.Navigation("Collection");
-      }));
-      modelBuilder.Entity("OptiGraphExtensions.Entities.PinnedResultsCollection", (Action<EntityTypeBuilder>) (b =>
+      });
+      modelBuilder.Entity("OptiGraphExtensions.Entities.PinnedResultsCollection", b =>
       {
         // This inverse navigation lets a collection expose its pinned results.
         b.Navigation("PinnedResults");
-      }));
+      });
     }
   }
 }

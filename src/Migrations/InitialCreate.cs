@@ -6,7 +6,6 @@
 using System;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.EntityFrameworkCore.Infrastructure;
-using Microsoft.EntityFrameworkCore.Metadata.Builders;
 using Microsoft.EntityFrameworkCore.Migrations;
 using OptiGraphExtensions.Entities;
 
@@ -101,7 +100,7 @@ namespace OptiGraphExtensions.Migrations
     {
       modelBuilder.HasAnnotation("ProductVersion", "6.0.6").HasAnnotation("Relational:MaxIdentifierLength", 128);
       SqlServerModelBuilderExtensions.UseIdentityColumns(modelBuilder);
-      modelBuilder.Entity("OptiGraphExtensions.Entities.PinnedResult", (Action<EntityTypeBuilder>) (b =>
+      modelBuilder.Entity("OptiGraphExtensions.Entities.PinnedResult", b =>
       {
         RelationalPropertyBuilderExtensions.HasColumnType<Guid>(b.Property<Guid>("Id").ValueGeneratedOnAdd(), "uniqueidentifier");
         RelationalPropertyBuilderExtensions.HasColumnType<Guid>(b.Property<Guid>("CollectionId"), "uniqueidentifier");
@@ -116,8 +115,8 @@ namespace OptiGraphExtensions.Migrations
         b.HasKey(new string[1]{ "Id" });
         b.HasIndex(new string[1]{ "CollectionId" });
         RelationalEntityTypeBuilderExtensions.ToTable(b, "tbl_OptiGraphExtensions_PinnedResults");
-      }));
-      modelBuilder.Entity("OptiGraphExtensions.Entities.PinnedResultsCollection", (Action<EntityTypeBuilder>) (b =>
+      });
+      modelBuilder.Entity("OptiGraphExtensions.Entities.PinnedResultsCollection", b =>
       {
         RelationalPropertyBuilderExtensions.HasColumnType<Guid>(b.Property<Guid>("Id").ValueGeneratedOnAdd(), "uniqueidentifier");
         RelationalPropertyBuilderExtensions.HasColumnType<DateTime?>(b.Property<DateTime?>("CreatedAt"), "datetime2");
@@ -127,8 +126,8 @@ namespace OptiGraphExtensions.Migrations
         RelationalPropertyBuilderExtensions.HasColumnType<string>(b.Property<string>("Title"), "nvarchar(max)");
         b.HasKey(new string[1]{ "Id" });
         RelationalEntityTypeBuilderExtensions.ToTable(b, "tbl_OptiGraphExtensions_PinnedResultsCollections");
-      }));
-      modelBuilder.Entity("OptiGraphExtensions.Entities.StopWord", (Action<EntityTypeBuilder>) (b =>
+      });
+      modelBuilder.Entity("OptiGraphExtensions.Entities.StopWord", b =>
       {
         RelationalPropertyBuilderExtensions.HasColumnType<Guid>(b.Property<Guid>("Id").ValueGeneratedOnAdd(), "uniqueidentifier");
         RelationalPropertyBuilderExtensions.HasColumnType<DateTime?>(b.Property<DateTime?>("CreatedAt"), "datetime2");
@@ -137,8 +136,8 @@ namespace OptiGraphExtensions.Migrations
         RelationalPropertyBuilderExtensions.HasColumnType<string>(b.Property<string>("Word"), "nvarchar(max)");
         b.HasKey(new string[1]{ "Id" });
         RelationalEntityTypeBuilderExtensions.ToTable(b, "tbl_OptiGraphExtensions_StopWords");
-      }));
-      modelBuilder.Entity("OptiGraphExtensions.Entities.Synonym", (Action<EntityTypeBuilder>) (b =>
+      });
+      modelBuilder.Entity("OptiGraphExtensions.Entities.Synonym", b =>
       {
         RelationalPropertyBuilderExtensions.HasColumnType<Guid>(b.Property<Guid>("Id").ValueGeneratedOnAdd(), "uniqueidentifier");
         RelationalPropertyBuilderExtensions.HasColumnType<DateTime?>(b.Property<DateTime?>("CreatedAt"), "datetime2");
@@ -148,8 +147,8 @@ namespace OptiGraphExtensions.Migrations
         RelationalPropertyBuilderExtensions.HasColumnType<string>(b.Property<string>("SynonymItem"), "nvarchar(max)");
         b.HasKey(new string[1]{ "Id" });
         RelationalEntityTypeBuilderExtensions.ToTable(b, "tbl_OptiGraphExtensions_Synonyms");
-      }));
-      modelBuilder.Entity("OptiGraphExtensions.Entities.PinnedResult", (Action<EntityTypeBuilder>) (b =>
+      });
+      modelBuilder.Entity("OptiGraphExtensions.Entities.PinnedResult", b =>
       {
         b.HasOne("OptiGraphExtensions.Entities.PinnedResultsCollection", "Collection")
           .WithMany("PinnedResults")
@@ -157,11 +156,11 @@ namespace OptiGraphExtensions.Migrations
           .OnDelete(DeleteBehavior.Cascade)
           .IsRequired();
         b.Navigation("Collection");
-      }));
-      modelBuilder.Entity("OptiGraphExtensions.Entities.PinnedResultsCollection", (Action<EntityTypeBuilder>) (b =>
+      });
+      modelBuilder.Entity("OptiGraphExtensions.Entities.PinnedResultsCollection", b =>
       {
         b.Navigation("PinnedResults");
-      }));
+      });
     }
   }
 }

@@ -7,7 +7,6 @@
 using System;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.EntityFrameworkCore.Infrastructure;
-using Microsoft.EntityFrameworkCore.Metadata.Builders;
 using Microsoft.EntityFrameworkCore.Migrations;
 using OptiGraphExtensions.Entities;
 
@@ -60,7 +59,7 @@ namespace OptiGraphExtensions.Migrations
     {
       modelBuilder.HasAnnotation("ProductVersion", "6.0.6").HasAnnotation("Relational:MaxIdentifierLength", 128);
       SqlServerModelBuilderExtensions.UseIdentityColumns(modelBuilder);
-      modelBuilder.Entity("OptiGraphExtensions.Entities.PinnedResult", (Action<EntityTypeBuilder>) (b =>
+      modelBuilder.Entity("OptiGraphExtensions.Entities.PinnedResult", b =>
       {
         // The Guid key is generated when a row is added.
         RelationalPropertyBuilderExtensions.HasColumnType<Guid>(b.Property<Guid>("Id").ValueGeneratedOnAdd(), "uniqueidentifier");
@@ -79,8 +78,8 @@ namespace OptiGraphExtensions.Migrations
         // This index backs the CollectionId foreign key.
         b.HasIndex(new string[1]{ "CollectionId" });
         RelationalEntityTypeBuilderExtensions.ToTable(b, "tbl_OptiGraphExtensions_PinnedResults");
-      }));
-      modelBuilder.Entity("OptiGraphExtensions.Entities.PinnedResultsCollection", (Action<EntityTypeBuilder>) (b =>
+      });
+      modelBuilder.Entity("OptiGraphExtensions.Entities.PinnedResultsCollection", b =>
       {
         RelationalPropertyBuilderExtensions.HasColumnType<Guid>(b.Property<Guid>("Id").ValueGeneratedOnAdd(), "uniqueidentifier");
         RelationalPropertyBuilderExtensions.HasColumnType<DateTime?>(b.Property<DateTime?>("CreatedAt"), "datetime2");
@@ -90,10 +89,10 @@ namespace OptiGraphExtensions.Migrations
         RelationalPropertyBuilderExtensions.HasColumnType<string>(b.Property<string>("Title"), "nvarchar(max)");
         b.HasKey(new string[1]{ "Id" });
         RelationalEntityTypeBuilderExtensions.ToTable(b, "tbl_OptiGraphExtensions_PinnedResultsCollections");
-      }));
+      });
       // Synonym stores Language and an integer Slot alongside the synonym text. Slot is required,
       // while the text columns are nullable.
-      modelBuilder.Entity("OptiGraphExtensions.Entities.Synonym", (Action<EntityTypeBuilder>) (b =>
+      modelBuilder.Entity("OptiGraphExtensions.Entities.Synonym", b =>
       {
         RelationalPropertyBuilderExtensions.HasColumnType<Guid>(b.Property<Guid>("Id").ValueGeneratedOnAdd(), "uniqueidentifier");
         RelationalPropertyBuilderExtensions.HasColumnType<DateTime?>(b.Property<DateTime?>("CreatedAt"), "datetime2");
@@ -103,8 +102,8 @@ namespace OptiGraphExtensions.Migrations
         RelationalPropertyBuilderExtensions.HasColumnType<string>(b.Property<string>("SynonymItem"), "nvarchar(max)");
         b.HasKey(new string[1]{ "Id" });
         RelationalEntityTypeBuilderExtensions.ToTable(b, "tbl_OptiGraphExtensions_Synonyms");
-      }));
-      modelBuilder.Entity("OptiGraphExtensions.Entities.PinnedResult", (Action<EntityTypeBuilder>) (b =>
+      });
+      modelBuilder.Entity("OptiGraphExtensions.Entities.PinnedResult", b =>
       {
         // Every pinned result needs a collection, and deleting a collection also deletes its
         // results.
@@ -114,11 +113,11 @@ namespace OptiGraphExtensions.Migrations
           .OnDelete(DeleteBehavior.Cascade)
           .IsRequired();
         b.Navigation("Collection");
-      }));
-      modelBuilder.Entity("OptiGraphExtensions.Entities.PinnedResultsCollection", (Action<EntityTypeBuilder>) (b =>
+      });
+      modelBuilder.Entity("OptiGraphExtensions.Entities.PinnedResultsCollection", b =>
       {
         b.Navigation("PinnedResults");
-      }));
+      });
     }
   }
 }
