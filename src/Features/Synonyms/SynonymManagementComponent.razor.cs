@@ -54,7 +54,7 @@ public class SynonymManagementComponent : SynonymManagementComponentBase
             // Both close buttons call ClearMessages from the base class. Because the callback is
             // created with this component as receiver, the component renders again after the
             // handler, so a bar whose message was emptied drops out of the markup.
-            __builder.AddAttribute(11, "onclick", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, new System.Action(ClearMessages)));
+            __builder.AddAttribute(11, "onclick", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, ClearMessages));
             __builder.AddAttribute(12, "class", "epi-notificationbar-close");
             __builder.AddAttribute(13, "aria-label", "Close");
             __builder.AddMarkupContent(14, "×");
@@ -75,7 +75,7 @@ public class SynonymManagementComponent : SynonymManagementComponentBase
             __builder.AddMarkupContent(20, "\r\n            ");
             __builder.OpenElement(21, "button");
             __builder.AddAttribute(22, "type", "button");
-            __builder.AddAttribute(23, "onclick", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, new System.Action(ClearMessages)));
+            __builder.AddAttribute(23, "onclick", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, ClearMessages));
             __builder.AddAttribute(24, "class", "epi-notificationbar-close");
             __builder.AddAttribute(25, "aria-label", "Close");
             __builder.AddMarkupContent(26, "×");
